@@ -118,7 +118,7 @@ namespace CalmeZo.Scenes
                     case "AR":
                         // Sub-command "S" selects normal AR view; anything else keeps stereo.
                         IsVRMode = command.SubCommand != "S";
-                        ARScene.Load(IsVRMode ? ARVisionMode.Stero : ARVisionMode.Normal ,false);
+                        ARScene.Load(IsVRMode ? ARVisionMode.Double : ARVisionMode.Single ,false);
                         break;
                 }
             }

@@ -30,10 +30,9 @@ namespace CalmeZo.Systems
         {
             DateTime currentPoint = DateTime.Now;
             StringBuilder sb = new StringBuilder();
-            // Milliseconds is only the milliseconds part of the interval, so 1.2 seconds logs as
-            // 200.
+            // The whole interval in milliseconds, so 1.2 seconds logs as 1200.
             sb.Append("任务(").Append(this.taskName).Append(")节点:").Append(pointName).Append(" 耗时:")
-                .Append((currentPoint - this.lastPoint).Milliseconds);
+                .Append((currentPoint - this.lastPoint).TotalMilliseconds);
 
             lastPoint = currentPoint;
             Debug.Log(sb.ToString());
@@ -42,8 +41,8 @@ namespace CalmeZo.Systems
         public void Stop()
         {
             TimeSpan cost = DateTime.Now-this.start;
-            // Same as above: only the millisecond part is logged, not the total time.
-            Debug.Log("任务("+this.taskName+")耗时:"+cost.Milliseconds);
+            // Same as above: the total time in milliseconds.
+            Debug.Log("任务("+this.taskName+")耗时:"+cost.TotalMilliseconds);
         }
 
 

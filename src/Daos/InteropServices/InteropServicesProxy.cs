@@ -1,10 +1,11 @@
 using CalmeZo.Models;
+using UnityEngine;
 
 namespace CalmeZo.Daos.InteropServices
 {
     /// <summary>
-    /// Always hands out the Android implementation, created lazily on first access. The first
-    /// access has no guard against concurrent calls.
+    /// Hands out the editor implementation in the editor and the Android one elsewhere, created
+    /// lazily on first access. The first access has no guard against concurrent calls.
     /// </summary>
     public class InteropServicesProxy
     {
@@ -16,7 +17,7 @@ namespace CalmeZo.Daos.InteropServices
             {
                 if (_instance == null)
                 {
-                    _instance = new AndroidInteropServices();
+                    _instance = Application.isEditor ? (IInteropServices)new EditorInteropServices() : new AndroidInteropServices();
                 }
                 return _instance;
             }

@@ -69,7 +69,7 @@ namespace CalmeZo.Scenes.Cinema {
 		/// stored position.
 		/// </summary>
 		private void HandleOnLoadCompleted(AbstractMovieTextureComponent.ResultType resultType, string resultDescription) {
-			if (resultType == AbstractMovieTextureComponent.ResultType.SUCCESS) {
+			if (resultType == AbstractMovieTextureComponent.ResultType.Success) {
 				if (IsReady) {
 					SwithPlayPause(false);
 					SeekTo(movieCurrentPosition);
@@ -86,7 +86,7 @@ namespace CalmeZo.Scenes.Cinema {
 		
 		private void HandleOnPlayCompleted(AbstractMovieTextureComponent.CompletedType completedType) {
 			// The movie pauses at its end and the play button is shown again.
-			if (completedType == AbstractMovieTextureComponent.CompletedType.REACH_THE_END) {
+			if (completedType == AbstractMovieTextureComponent.CompletedType.Normal) {
 				Pause();
 				SwithPlayPause(true);
 			}
@@ -176,7 +176,7 @@ namespace CalmeZo.Scenes.Cinema {
 		}
 		
 		private void HandleOnLoadAdCompleted(AbstractMovieTextureComponent.ResultType resultType, string resultDescription){
-			if (resultType == AbstractMovieTextureComponent.ResultType.SUCCESS) {
+			if (resultType == AbstractMovieTextureComponent.ResultType.Success) {
 				SwithPlayPause(false);
 				Play(HandleOnPlayCompleted);
 			}else{

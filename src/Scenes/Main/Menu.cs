@@ -79,6 +79,7 @@ namespace CalmeZo.Scenes.Main
                     // Video and cinema open on the online list, so the online button starts
                     // disabled and local enabled.
                     onlineButton.SetEable(false);
+                    localButton.SetEable(true);
                     // Back button
                     rect.anchorMin = new Vector2(0f, 0.5f);
                     // Back button sits to the left when online/local buttons are shown, and
@@ -87,7 +88,7 @@ namespace CalmeZo.Scenes.Main
 
                     // DataPager
                     dataPager.SetCellAspectRatio(0.7142857f);
-                    dataPager.Show(InteropServicesProxy.Instance.getSources((type == MenuType.Vedio ? SourceType.Vedio : SourceType.Cenima)).ToArray(), OnDataPagerMovieCellSetTag);
+                    dataPager.Show(InteropServicesProxy.Instance.getSources((type == MenuType.Vedio ? SourceType.Video : SourceType.Cenima)).ToArray(), OnDataPagerMovieCellSetTag);
                     break;
                 case MenuType.Game:
                     onlineButton.Hide();
@@ -132,7 +133,7 @@ namespace CalmeZo.Scenes.Main
         public void OnOnlineButtonClick()
         {
             dataPager.Show(
-                InteropServicesProxy.Instance.getSources((currentType == MenuType.Cenima ? SourceType.Cenima : SourceType.Vedio))
+                InteropServicesProxy.Instance.getSources((currentType == MenuType.Cenima ? SourceType.Cenima : SourceType.Video))
                 .ToArray(), OnDataPagerMovieCellSetTag);
             onlineButton.SetEable(false);
             localButton.SetEable(true);
@@ -141,7 +142,7 @@ namespace CalmeZo.Scenes.Main
         public void OnLocalButtonClick()
         {
             dataPager.Show(
-                InteropServicesProxy.Instance.getSources((currentType == MenuType.Cenima ? SourceType.CenimaLocal : SourceType.VedioLocal))
+                InteropServicesProxy.Instance.getSources((currentType == MenuType.Cenima ? SourceType.LocalCenima : SourceType.LocalVideo))
                 .ToArray(), OnDataPagerMovieCellSetTag);
             localButton.SetEable(false);
             onlineButton.SetEable(true);

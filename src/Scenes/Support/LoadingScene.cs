@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using CalmeZo.Scenes.Views;
 using UnityEngine;
 
 namespace CalmeZo.Scenes.Support

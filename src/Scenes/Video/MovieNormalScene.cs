@@ -1,4 +1,3 @@
-using CalmeZo.Main.CSharping;
 using CalmeZo.Main.Mutual;
 namespace CalmeZo.Scenes.Video
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.IO;
 using CalmeZo.Systems.Vedio;
 using SPlugins.MovieTexture;
-using SPlugins.MovieTexture.Android;
 using UnityEngine;
 
 namespace CalmeZo.Scenes.Video
@@ -136,7 +135,7 @@ namespace CalmeZo.Scenes.Video
             this.Pause();
         }
 
-        void OnDiable()
+        void OnDisable()
         {
             this.Stop();
         }

@@ -1,6 +1,5 @@
 using CalmeZo.Systems.Vedio;
 using SPlugins.MovieTexture;
-using SPlugins.MovieTexture.Android;
 using UnityEngine;
 
 namespace CalmeZo.Scenes.Video
@@ -66,7 +65,7 @@ namespace CalmeZo.Scenes.Video
             }
         }
 
-        void OnDiable()
+        void OnDisable()
         {
             this.Stop();
         }

@@ -165,10 +165,11 @@ namespace CalmeZo.Scenes.AR.Dreamland
 			// whether or not the load succeeded.
 			if (currentIndex < total) {
 				ChumlyInfo info = chumlyInfos[currentIndex];
-                // A group entry is skipped by taking the following entry instead.
+                // A group entry is skipped by loading from the following entry instead.
                 if (info.isGroup) {
                     currentIndex++;
-                    info = chumlyInfos[currentIndex];
+                    LoadNext ();
+                    return;
 				}
 				currentIndex ++;
 
