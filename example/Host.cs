@@ -26,6 +26,7 @@ namespace CalmeZo.Example
             Application.dataPath = dataPath.Replace('\\', '/');
             Directory.SetCurrentDirectory(dataPath);
             Scenes.Register();
+            Look(0, 0);
             Application.LoadLevel("welcome");
         }
 
@@ -40,7 +41,15 @@ namespace CalmeZo.Example
                 }
                 Console.WriteLine("> " + line);
                 string[] words = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-                Do(words[0], words.Length > 1 ? words[1] : null, words.Length > 2 ? words[2] : string.Empty);
+                try
+                {
+                    Do(words[0], words.Length > 1 ? words[1] : null, words.Length > 2 ? words[2] : string.Empty);
+                }
+                catch (Exception e)
+                {
+                    // As Unity does with an exception in a script's callback: logged, and the app goes on.
+                    Debug.LogError(e);
+                }
                 if (Engine.HasQuit)
                 {
                     Console.WriteLine("the app quit");
