@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using CalmeZo.Example;
 using CalmeZo.Scenes;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -27,30 +29,48 @@ namespace CalmeZo.Tests
             return Path.Combine(dir.FullName, "example");
         }
 
+        private static readonly Dictionary<FieldInfo, object> firstValues = FirstValues();
+
+        private static Dictionary<FieldInfo, object> FirstValues()
+        {
+            Dictionary<FieldInfo, object> values = new Dictionary<FieldInfo, object>();
+            foreach (Type type in typeof(SKScene).Assembly.GetTypes())
+            {
+                if (!type.IsGenericTypeDefinition && !type.Name.Contains("<"))
+                {
+                    foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    {
+                        if (!f.IsLiteral && !f.IsInitOnly)
+                        {
+                            values[f] = f.GetValue(null);
+                        }
+                    }
+                }
+            }
+            return values;
+        }
+
         /// <summary>
-        /// The app's statics back to their first values.
+        /// The app's statics back to their first values, and a new player.
         /// </summary>
         public static void Fresh()
         {
-            foreach (Type type in typeof(SKScene).Assembly.GetTypes())
+            foreach (KeyValuePair<FieldInfo, object> pair in firstValues)
             {
-                if (type.IsGenericTypeDefinition || type.Name.Contains("<"))
-                {
-                    continue;
-                }
-                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                {
-                    if (!f.IsLiteral && !f.IsInitOnly)
-                    {
-                        f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                    }
-                }
-                if (type.TypeInitializer != null)
-                {
-                    type.TypeInitializer.Invoke(null, null);
-                }
+                pair.Key.SetValue(null, pair.Value);
             }
             Host.Start(Data);
+        }
+
+        /// <summary>
+        /// A new player that loads, in place of "welcome", a scene that build makes.
+        /// </summary>
+        public static void Scene(Action build)
+        {
+            Fresh();
+            Engine.RegisterScene("test", build);
+            Application.LoadLevel("test");
+            Host.Wait(0.1f);
         }
 
         public static string Run(params string[] script)
