@@ -73,6 +73,18 @@ namespace CalmeZo.Tests
             Host.Wait(0.1f);
         }
 
+        /// <summary>
+        /// Runs frames until the condition holds, for 20 s at most.
+        /// </summary>
+        public static void Until(Func<bool> condition)
+        {
+            for (int i = 0; i < 600 && !condition(); i++)
+            {
+                Engine.Frame();
+            }
+            Assert.True(condition());
+        }
+
         public static string Run(params string[] script)
         {
             Fresh();
