@@ -99,7 +99,9 @@ namespace CalmeZo.Tests
             Assert.True(Active("Shelter"));
             Play.More("pause");
             Assert.False(movie.IsPlaying);
-            Play.More("click Play", "key Escape");
+            Play.More("click Screen", "click Play");
+            Assert.True(movie.IsPlaying);
+            Play.More("key Escape");
             Assert.False(movie.IsPlaying);
         }
 
@@ -113,6 +115,9 @@ namespace CalmeZo.Tests
             Assert.False(Active("ControlMenu"));
             Play.More("pause");
             Assert.False(movie.IsPlaying);
+            Assert.NotEqual(0, movie.GetCurrentPosition());
+            Play.More("key Escape");
+            Assert.Equal(0, movie.GetCurrentPosition());
         }
 
         [Fact]
