@@ -113,7 +113,7 @@ namespace CalmeZo.Tests
             Assert.True(movie.IsPlaying);
             Assert.True(movie.Looping);
             Assert.False(Active("ControlMenu"));
-            Play.More("pause");
+            Play.More("wait 1", "pause");
             Assert.False(movie.IsPlaying);
             Assert.NotEqual(0, movie.GetCurrentPosition());
             Play.More("key Escape");
