@@ -76,13 +76,17 @@ namespace CalmeZo.Tests
         /// <summary>
         /// Runs frames until the condition holds, for 20 s at most.
         /// </summary>
-        public static void Until(Func<bool> condition)
+        public static string Until(Func<bool> condition)
         {
-            for (int i = 0; i < 600 && !condition(); i++)
+            string output = Capture(() =>
             {
-                Engine.Frame();
-            }
+                for (int i = 0; i < 600 && !condition(); i++)
+                {
+                    Engine.Frame();
+                }
+            });
             Assert.True(condition());
+            return output;
         }
 
         public static string Run(params string[] script)
@@ -96,12 +100,17 @@ namespace CalmeZo.Tests
         /// </summary>
         public static string More(params string[] script)
         {
+            return Capture(() => Host.Run(script));
+        }
+
+        private static string Capture(Action run)
+        {
             TextWriter console = Console.Out;
             StringWriter output = new StringWriter();
             Console.SetOut(output);
             try
             {
-                Host.Run(script);
+                run();
             }
             finally
             {

@@ -46,8 +46,8 @@ namespace CalmeZo.Systems.Chumlies
 
 		private void OnChumlyAssetbundlePredloaded(ChumlyAssetbundle chumlyAssetbundle,string error)
         {	
-			// Failed loads are cached as well, and are counted toward completion too.
-			if (!assetPool.ContainsKey (chumlyAssetbundle.chumlyInfo.markerId)) {
+			// Only loaded bundles are cached; failed loads are counted toward completion too.
+			if (string.IsNullOrEmpty (error) && !assetPool.ContainsKey (chumlyAssetbundle.chumlyInfo.markerId)) {
 				assetPool.Add (chumlyAssetbundle.chumlyInfo.markerId, chumlyAssetbundle);
 			}
             this.FlagCount ++;
@@ -78,7 +78,8 @@ namespace CalmeZo.Systems.Chumlies
 
 		private void OnChumlyAssetbundleHandler(ChumlyAssetbundle chumlyAssetbundle,string error)
 		{	
-			if (!assetPool.ContainsKey (chumlyAssetbundle.chumlyInfo.markerId)) {
+			// A failed load is not cached, so the next request loads it again.
+			if (string.IsNullOrEmpty (error) && !assetPool.ContainsKey (chumlyAssetbundle.chumlyInfo.markerId)) {
 				assetPool.Add (chumlyAssetbundle.chumlyInfo.markerId, chumlyAssetbundle);
 			}
 		}
