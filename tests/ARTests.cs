@@ -23,18 +23,13 @@ namespace CalmeZo.Tests
 
         private const string Group = "set getActviation Chumly/ERI.assetbundle;ERI;0;0;6;Dreamland/ROOM.assetbundle|Chumly/UMI.assetbundle;UMI;1;0;6;|;GROUP;2;1;6;";
 
-        private static bool Active(string name)
-        {
-            return Host.Find<Transform>(name) != null;
-        }
-
         /// <summary>
         /// From the main menu into AR, until the loader has left.
         /// </summary>
         private static FrameMarkerManager AR(string markers)
         {
             Play.Run(markers, "wait 5", "click AR", "wait 0.2");
-            Play.Until(() => !Active("SceneLoader"));
+            Play.Until(() => !Play.Active("SceneLoader"));
             return Host.Find<FrameMarkerManager>("FrameMarkerManager");
         }
 
@@ -53,18 +48,18 @@ namespace CalmeZo.Tests
         public void ARCommandOpensSingleOrDoubleMode()
         {
             Play.Run(Markers, "set getCommandStr AR|S|", "wait 0.2");
-            Play.Until(() => !Active("SceneLoader"));
-            Assert.True(Active("SingleCanvas"));
-            Assert.False(Active("LeftEye"));
+            Play.Until(() => !Play.Active("SceneLoader"));
+            Assert.True(Play.Active("SingleCanvas"));
+            Assert.False(Play.Active("LeftEye"));
             Assert.True(Host.Find<Camera>("MainCamera").enabled);
             Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
             Assert.False(ARScene.Instance.EnableHeadTrack);
 
             Play.Run(Markers, "set getCommandStr AR|D|", "wait 0.2");
-            Play.Until(() => !Active("SceneLoader"));
-            Assert.False(Active("SingleCanvas"));
-            Assert.True(Active("LeftEye"));
-            Assert.True(Active("Cursor"));
+            Play.Until(() => !Play.Active("SceneLoader"));
+            Assert.False(Play.Active("SingleCanvas"));
+            Assert.True(Play.Active("LeftEye"));
+            Assert.True(Play.Active("Cursor"));
             Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
             Assert.True(ARScene.Instance.EnableHeadTrack);
         }
@@ -73,11 +68,11 @@ namespace CalmeZo.Tests
         public void MarkersShowTheirChumlyHideItAndReuseIt()
         {
             Play.Run(Markers, "wait 5", "click AR", "wait 1.2");
-            Assert.True(Active("FrameMarkerManager"));
-            Play.Until(() => !Active("SceneLoader"));
-            Assert.True(Active("6"));
-            Assert.False(Active("7"));
-            Assert.False(Active("31"));
+            Assert.True(Play.Active("FrameMarkerManager"));
+            Play.Until(() => !Play.Active("SceneLoader"));
+            Assert.True(Play.Active("6"));
+            Assert.False(Play.Active("7"));
+            Assert.False(Play.Active("31"));
             Assert.Equal(5, Array.FindAll(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "FBX" && t.parent == null).Length);
 
             Play.More("track 0", "wait 0.1");
@@ -98,9 +93,9 @@ namespace CalmeZo.Tests
             Assert.True(eri.GetComponent<Renderer>().enabled);
 
             Play.More("key Escape", "wait 5");
-            Assert.True(Active("MainMenu"));
+            Assert.True(Play.Active("MainMenu"));
             Assert.False(ARScene.Instance.enabled);
-            Assert.False(Active("LeftEye"));
+            Assert.False(Play.Active("LeftEye"));
         }
 
         [Fact]
@@ -151,7 +146,7 @@ namespace CalmeZo.Tests
             Assert.StartsWith("Pose0", Clip("0"));
             Assert.Contains(Host.Find<ChumlyAudioPlayer>("ChumlyAudioPlayer").GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "C_Pose01");
             Play.More("release pose", "press pose", "wait 0.2", "press dance", "wait 0.4");
-            Assert.True(Active("VRModeCanvas"));
+            Assert.True(Play.Active("VRModeCanvas"));
         }
 
         [Fact]
@@ -171,7 +166,7 @@ namespace CalmeZo.Tests
         public void PreloadCountsFailuresTowardCompletion()
         {
             AR("set getActviation Chumly/GONE.assetbundle;GONE;3;0;6;x");
-            Assert.True(Active("LeftEye"));
+            Assert.True(Play.Active("LeftEye"));
         }
 
         [Fact]
@@ -179,11 +174,11 @@ namespace CalmeZo.Tests
         {
             AR(Group);
             string output = Play.More("track 2", "wait 0.1");
-            Assert.True(Active("VRModeCanvas"));
-            output += Play.Until(() => !Active("SceneLoader"));
+            Assert.True(Play.Active("VRModeCanvas"));
+            output += Play.Until(() => !Play.Active("SceneLoader"));
             output += Play.More("wait 1");
             Assert.DoesNotContain("Error", output);
-            Assert.True(Active("ROOM"));
+            Assert.True(Play.Active("ROOM"));
             Transform stage = Host.Find<Transform>("Stage");
             Assert.Equal(2, stage.childCount);
             Assert.Equal(120, stage.GetChild(0).localRotation.eulerAngles.y, 1);
@@ -196,17 +191,17 @@ namespace CalmeZo.Tests
         {
             AR(Markers);
             Play.More("track 1", "wait 0.1", "click M", "wait 0.2");
-            Play.Until(() => !Active("SceneLoader"));
+            Play.Until(() => !Play.Active("SceneLoader"));
             Play.More("wait 0.5");
             Transform stage = Host.Find<Transform>("Stage");
             Assert.Equal(1, stage.childCount);
             Assert.Equal(3, stage.GetChild(0).localScale.x);
-            Assert.True(Active("LeftEye"));
+            Assert.True(Play.Active("LeftEye"));
             Assert.Null(Host.Find<Camera>("MainCamera"));
             Play.More("key Escape", "wait 0.2");
-            Play.Until(() => Active("FrameMarkerManager") && !Active("SceneLoader"));
+            Play.Until(() => Play.Active("FrameMarkerManager") && !Play.Active("SceneLoader"));
             Assert.Equal(ARVisionMode.Double, ARScene.VisonMode);
-            Assert.True(Active("LeftEye"));
+            Assert.True(Play.Active("LeftEye"));
         }
 
         [Fact]

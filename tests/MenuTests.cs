@@ -18,11 +18,6 @@ namespace CalmeZo.Tests
     {
         private const string Videos = "set getVideos Videos/film.png;Fly;Videos/SBS_Fly.mp4|Videos/film.png;Sea;Videos/PMO_Sea.mp4|Videos/film.png;Walk;Videos/Walk.mp4|x.png;D;d.mp4|x.png;E;e.mp4|x.png;F;f.mp4|x.png;G;g.mp4";
 
-        private static bool Active(string name)
-        {
-            return Host.Find<Transform>(name) != null;
-        }
-
         private static Vector3 Head()
         {
             return Object.FindObjectsOfType<MainScene>()[0].transform.localRotation.eulerAngles;
@@ -32,11 +27,11 @@ namespace CalmeZo.Tests
         public void ColdStartWithoutCommandShowsNormalLoaderThenMainMenu()
         {
             Play.Run("wait 0.2");
-            Assert.True(Active("NormalModeCanvas"));
-            Assert.False(Active("VRModeCanvas"));
+            Assert.True(Play.Active("NormalModeCanvas"));
+            Assert.False(Play.Active("VRModeCanvas"));
             Play.More("wait 5");
-            Assert.True(Active("MainMenu"));
-            Assert.False(Active("SceneLoader"));
+            Assert.True(Play.Active("MainMenu"));
+            Assert.False(Play.Active("SceneLoader"));
         }
 
         [Fact]
@@ -65,27 +60,27 @@ namespace CalmeZo.Tests
         {
             // Main is ready after 1.5 s; the loader then keeps 3 s more.
             Play.Run("wait 4.2");
-            Assert.True(Active("SceneLoader"));
+            Assert.True(Play.Active("SceneLoader"));
             Play.More("wait 0.5");
-            Assert.False(Active("SceneLoader"));
+            Assert.False(Play.Active("SceneLoader"));
         }
 
         [Fact]
         public void MainMenuOpensSubMenuScenesAndQuits()
         {
             Play.Run("wait 5", "click Game", "wait 0.1");
-            Assert.True(Active("SubMenu"));
-            Assert.False(Active("MainMenu"));
-            Assert.False(Active("Online"));
+            Assert.True(Play.Active("SubMenu"));
+            Assert.False(Play.Active("MainMenu"));
+            Assert.False(Play.Active("Online"));
             Play.More("click SubBack");
-            Assert.True(Active("MainMenu"));
-            Assert.False(Active("SubMenu"));
+            Assert.True(Play.Active("MainMenu"));
+            Assert.False(Play.Active("SubMenu"));
             Play.More("click AR", "wait 0.1");
-            Assert.True(Active("VRModeCanvas"));
+            Assert.True(Play.Active("VRModeCanvas"));
             Play.More("wait 3");
-            Assert.True(Active("ARScene"));
+            Assert.True(Play.Active("ARScene"));
             Play.Run("wait 5", "click Snoop", "wait 0.1");
-            Assert.True(Active("SnoopScene"));
+            Assert.True(Play.Active("SnoopScene"));
             string output = Play.Run("wait 5", "key Escape");
             Assert.Contains("host: quitUnity()", output);
             Assert.True(Engine.HasQuit);
@@ -127,11 +122,11 @@ namespace CalmeZo.Tests
             for (int i = 0; i < 3; i++)
             {
                 Play.Run(Videos, "wait 5", "click Vedio", "wait 0.1", "click Cell" + i, "wait 0.1");
-                Assert.True(Active("VRModeCanvas"));
-                Assert.True(Active(scenes[i]));
+                Assert.True(Play.Active("VRModeCanvas"));
+                Assert.True(Play.Active(scenes[i]));
             }
             Play.Run(Videos, "wait 5", "click Cinema", "wait 0.1", "click Cell0", "wait 0.1");
-            Assert.True(Active("CinemaScene"));
+            Assert.True(Play.Active("CinemaScene"));
         }
 
         [Fact]
@@ -141,14 +136,14 @@ namespace CalmeZo.Tests
             Assert.Equal(30, Head().y, 1);
             Assert.Equal(10, Head().x, 1);
             Play.More("click Recenter");
-            Assert.False(Active("MainMenu"));
+            Assert.False(Play.Active("MainMenu"));
             Assert.Equal("3", Host.Find<TextMesh>("CountDown").text);
             Play.More("wait 1");
             Assert.Equal("2", Host.Find<TextMesh>("CountDown").text);
             Play.More("wait 1");
             Assert.Equal("1", Host.Find<TextMesh>("CountDown").text);
             Play.More("wait 1.1");
-            Assert.True(Active("MainMenu"));
+            Assert.True(Play.Active("MainMenu"));
             Assert.Null(Host.Find<Recenter>("Recenter"));
             Assert.Equal(Quaternion.identity.ToString(), Object.FindObjectsOfType<MainScene>()[0].transform.localRotation.ToString());
             Play.More("look 30 20", "wait 0.1");
@@ -160,18 +155,18 @@ namespace CalmeZo.Tests
         public void GazeFillsTheRingAndClicksUnlessLookedAway()
         {
             Play.Run("wait 5", "look -50 0", "wait 3.1");
-            Assert.True(Active("MainMenu"));
+            Assert.True(Play.Active("MainMenu"));
             Assert.True(Host.Find<Renderer>("Ring").enabled);
             Assert.Equal("Pressed", Host.Find<Button>("Vedio").state);
             Play.More("wait 0.4");
-            Assert.True(Active("SubMenu"));
+            Assert.True(Play.Active("SubMenu"));
 
             Play.Run("wait 5", "look -50 0", "wait 2", "look 0 0", "wait 0.1");
             Assert.False(Host.Find<Renderer>("Ring").enabled);
             Assert.Equal("Normal", Host.Find<Button>("Vedio").state);
             Play.More("wait 3");
-            Assert.True(Active("MainMenu"));
-            Assert.False(Active("SubMenu"));
+            Assert.True(Play.Active("MainMenu"));
+            Assert.False(Play.Active("SubMenu"));
         }
 
         private static MoviePMOScene LimitedScene()

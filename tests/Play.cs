@@ -74,6 +74,14 @@ namespace CalmeZo.Tests
         }
 
         /// <summary>
+        /// Whether an active object of that name is in the scene.
+        /// </summary>
+        public static bool Active(string name)
+        {
+            return Host.Find<Transform>(name) != null;
+        }
+
+        /// <summary>
         /// Runs frames until the condition holds, for 20 s at most.
         /// </summary>
         public static string Until(Func<bool> condition)

@@ -11,16 +11,11 @@ namespace CalmeZo.Tests
     /// </summary>
     public class SnoopAndEditorTests
     {
-        private static bool Active(string name)
-        {
-            return Host.Find<Transform>(name) != null;
-        }
-
         [Fact]
         public void SnoopShowsTheFirstCameraLetterboxedAndStopsItOnBack()
         {
             Play.Run("camera Back", "camera Front", "wait 5", "click Snoop", "wait 0.2");
-            Play.Until(() => !Active("SceneLoader"));
+            Play.Until(() => !Play.Active("SceneLoader"));
             RawImage image = Host.Find<RawImage>("WebCamera");
             WebCamTexture camera = (WebCamTexture)image.texture;
             Assert.Equal("Back", camera.name);
@@ -42,7 +37,7 @@ namespace CalmeZo.Tests
         public void SnoopWithoutPermissionStillLeavesTheLoader()
         {
             Play.Run("camera Back", "deny", "wait 5", "click Snoop", "wait 0.2");
-            Play.Until(() => !Active("SceneLoader"));
+            Play.Until(() => !Play.Active("SceneLoader"));
             Assert.Null(Host.Find<RawImage>("WebCamera").texture);
         }
 
@@ -50,25 +45,25 @@ namespace CalmeZo.Tests
         public void EditorRunsItsOwnCommandGroupsAndSources()
         {
             Play.Run("editor", "wait 0.2");
-            Play.Until(() => !Active("SceneLoader"));
-            Assert.True(Active("SingleCanvas"));
-            Assert.True(Active("8"));
-            Assert.True(Active("29"));
-            Assert.False(Active("6"));
+            Play.Until(() => !Play.Active("SceneLoader"));
+            Assert.True(Play.Active("SingleCanvas"));
+            Assert.True(Play.Active("8"));
+            Assert.True(Play.Active("29"));
+            Assert.False(Play.Active("6"));
             Play.More("track 1", "wait 0.1");
             Assert.Equal(1, Host.Find<Transform>("1").childCount);
 
             Play.More("key Escape", "wait 5", "click Vedio", "wait 0.1", "click Next", "click Next");
-            Assert.True(Active("Cell2"));
-            Assert.False(Active("Cell3"));
+            Assert.True(Play.Active("Cell2"));
+            Assert.False(Play.Active("Cell3"));
             Play.More("click SubBack", "click Cinema", "click Next");
-            Assert.True(Active("Cell5"));
+            Assert.True(Play.Active("Cell5"));
             Assert.False(Host.Find<Button>("Next").interactable);
             Play.More("click SubBack", "click Game", "click Next");
-            Assert.True(Active("Cell5"));
+            Assert.True(Play.Active("Cell5"));
             Assert.False(Host.Find<Button>("Next").interactable);
             Play.More("click Cell0", "wait 0.2");
-            Assert.True(Active("SubMenu"));
+            Assert.True(Play.Active("SubMenu"));
 
             Play.More("click SubBack", "click Cinema", "click Cell0", "wait 1");
             Assert.Equal("FBX", Host.Find<Transform>("Housemaid").GetChild(0).name);

@@ -15,18 +15,13 @@ namespace CalmeZo.Tests
     {
         private const string Videos = "set getVideos Videos/film.png;Fly;Videos/SBS_Fly.mp4|Videos/film.png;Sea;Videos/PMO_Sea.mp4|Videos/film.png;Walk;Videos/Walk.mp4|Videos/film.png;Lost;Videos/Lost.mp4";
 
-        private static bool Active(string name)
-        {
-            return Host.Find<Transform>(name) != null;
-        }
-
         /// <summary>
         /// From the main menu, the video list's cell opened; the loader still shows.
         /// </summary>
         private static T Open<T>(string menu, int cell, string actor = "") where T : AbstractMovieTextureComponent
         {
             Play.Run(Videos, "set getCinemaActor " + actor, "wait 5", "click " + menu, "wait 0.1", "click Cell" + cell, "wait 1");
-            Assert.True(Active("SceneLoader"));
+            Assert.True(Play.Active("SceneLoader"));
             return Host.Find<T>("Screen") ?? Host.Find<T>("Sphere");
         }
 
@@ -38,8 +33,8 @@ namespace CalmeZo.Tests
             for (int i = 0; i < 3; i++)
             {
                 Play.Run("set getCommandStr VIDEO|x|" + files[i], "wait 0.2");
-                Assert.True(Active(scenes[i]));
-                Assert.True(Active("NormalModeCanvas"));
+                Assert.True(Play.Active(scenes[i]));
+                Assert.True(Play.Active("NormalModeCanvas"));
                 Assert.Equal(files[i], VedioPathAccessor.Instance.Path);
             }
         }
@@ -49,32 +44,32 @@ namespace CalmeZo.Tests
         {
             SKNormalMovieTexture movie = Open<SKNormalMovieTexture>("Vedio", 2);
             Assert.False(movie.IsPlaying);
-            Play.Until(() => !Active("SceneLoader"));
+            Play.Until(() => !Play.Active("SceneLoader"));
             Assert.True(movie.IsPlaying);
             Assert.Equal("Videos/Walk.mp4", movie.Path);
-            Assert.True(Active("Pause"));
-            Assert.False(Active("Play"));
+            Assert.True(Play.Active("Pause"));
+            Assert.False(Play.Active("Play"));
             Play.More("wait 2.9");
-            Assert.True(Active("ControlMenu"));
+            Assert.True(Play.Active("ControlMenu"));
             Play.More("wait 0.2");
-            Assert.False(Active("ControlMenu"));
-            Assert.True(Active("Shelter"));
+            Assert.False(Play.Active("ControlMenu"));
+            Assert.True(Play.Active("Shelter"));
             Play.More("click Screen");
-            Assert.True(Active("ControlMenu"));
+            Assert.True(Play.Active("ControlMenu"));
             Play.More("click Pause");
             Assert.False(movie.IsPlaying);
-            Assert.True(Active("Play"));
+            Assert.True(Play.Active("Play"));
             Play.More("click Play");
             Assert.True(movie.IsPlaying);
             Play.More("pause");
             Assert.False(movie.IsPlaying);
-            Assert.True(Active("Play"));
+            Assert.True(Play.Active("Play"));
             Play.More("click Play", "wait 1", "key Escape");
-            Assert.True(Active("VRModeCanvas"));
+            Assert.True(Play.Active("VRModeCanvas"));
             Assert.False(movie.IsPlaying);
             Assert.Equal(0, movie.GetCurrentPosition());
             Play.More("wait 5");
-            Assert.True(Active("MainMenu"));
+            Assert.True(Play.Active("MainMenu"));
         }
 
         [Fact]
@@ -83,7 +78,7 @@ namespace CalmeZo.Tests
             string output = Play.Run(Videos, "wait 5", "click Vedio", "wait 0.1", "click Cell3", "wait 5");
             SKNormalMovieTexture movie = Host.Find<SKNormalMovieTexture>("Screen");
             Assert.Contains("Error: Result:FileNotFound - no such file: Videos/Lost.mp4", output);
-            Assert.False(Active("SceneLoader"));
+            Assert.False(Play.Active("SceneLoader"));
             Assert.False(movie.IsPlaying);
         }
 
@@ -93,10 +88,10 @@ namespace CalmeZo.Tests
             SK3DMovieTexture movie = Open<SK3DMovieTexture>("Vedio", 0);
             Assert.Equal(4f * 1920 / 1080, movie.transform.localScale.x, 2);
             Assert.Equal(4f * 1920 / 1080 * 0.75f / 2, movie.transform.localScale.z, 2);
-            Play.Until(() => !Active("SceneLoader"));
+            Play.Until(() => !Play.Active("SceneLoader"));
             Assert.True(movie.IsPlaying);
             Play.More("wait 3.1");
-            Assert.True(Active("Shelter"));
+            Assert.True(Play.Active("Shelter"));
             Play.More("pause");
             Assert.False(movie.IsPlaying);
             Play.More("click Screen", "click Play");
@@ -109,10 +104,10 @@ namespace CalmeZo.Tests
         public void PanoramicVideoLoopsWithoutMenuAndPausesWithTheApp()
         {
             SKPMOMovieTexture movie = Open<SKPMOMovieTexture>("Vedio", 1);
-            Play.Until(() => !Active("SceneLoader"));
+            Play.Until(() => !Play.Active("SceneLoader"));
             Assert.True(movie.IsPlaying);
             Assert.True(movie.Looping);
-            Assert.False(Active("ControlMenu"));
+            Assert.False(Play.Active("ControlMenu"));
             Play.More("wait 1", "pause");
             Assert.False(movie.IsPlaying);
             Assert.NotEqual(0, movie.GetCurrentPosition());
@@ -128,12 +123,12 @@ namespace CalmeZo.Tests
             Assert.Equal(1, housemaid.childCount);
             Assert.Equal("FBX", housemaid.GetChild(0).name);
             Assert.Equal("Sit", housemaid.GetChild(0).GetComponent<Animation>().playingClip);
-            Play.Until(() => !Active("SceneLoader"));
+            Play.Until(() => !Play.Active("SceneLoader"));
             Assert.True(movie.IsPlaying);
             Light light = Host.Find<Light>("CinemaLight");
             Assert.Equal(1f, light.intensity);
             Play.More("wait 3.5");
-            Assert.False(Active("ControlMenu"));
+            Assert.False(Play.Active("ControlMenu"));
             Assert.InRange(light.intensity, -0.21f, 0f);
             Play.More("click Screen", "wait 1");
             Assert.InRange(light.intensity, 1f, 1.21f);
@@ -149,16 +144,16 @@ namespace CalmeZo.Tests
             Assert.True(movie.IsPlaying);
             Assert.InRange(movie.GetCurrentPosition(), position, position + 1000);
             Play.More("click Door", "wait 5");
-            Assert.True(Active("MainMenu"));
+            Assert.True(Play.Active("MainMenu"));
         }
 
         [Fact]
         public void CinemaKeepsTheDefaultMateWithoutABundle()
         {
             Open<SKCinemaMovieTexture>("Cinema", 0);
-            Assert.True(Active("Default"));
+            Assert.True(Play.Active("Default"));
             Open<SKCinemaMovieTexture>("Cinema", 0, "Chumly/NOBODY.assetbundle");
-            Assert.True(Active("Default"));
+            Assert.True(Play.Active("Default"));
         }
 
         [Fact]
