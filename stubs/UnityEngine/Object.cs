@@ -99,10 +99,6 @@ namespace UnityEngine
         internal bool keepOnLoad;
         internal bool isPrefab;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         /// <summary>
         /// A RectTransform among the types takes the place of the Transform.
         /// </summary>
@@ -123,7 +119,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfValue; } }
 
         public bool activeInHierarchy

@@ -98,7 +98,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -140,7 +139,6 @@ namespace UnityEngine
                 {
                     best = near;
                     hitInfo.collider = box;
-                    hitInfo.distance = near;
                 }
             }
             return hitInfo.collider != null;
