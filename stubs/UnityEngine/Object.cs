@@ -259,7 +259,6 @@ namespace UnityEngine
     public class Coroutine
     {
         internal IEnumerator routine;
-        internal MonoBehaviour owner;
         internal bool finished;
         internal object wait;
         internal int yieldFrame;
@@ -275,7 +274,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            Coroutine c = new Coroutine { routine = routine, owner = this };
+            Coroutine c = new Coroutine { routine = routine };
             coroutines.Add(c);
             Engine.Step(c);
             return c;
