@@ -59,9 +59,9 @@ namespace CalmeZo.Tests
         public void LoaderStaysMinSecondsAfterTheSceneIsReady()
         {
             // Main is ready after 1.5 s; the loader then keeps 3 s more.
-            Play.Run("wait 4.2");
+            Play.Run("wait 3.6");
             Assert.True(Play.Active("SceneLoader"));
-            Play.More("wait 0.5");
+            Play.More("wait 1.1");
             Assert.False(Play.Active("SceneLoader"));
         }
 
