@@ -139,11 +139,11 @@ namespace UnityEngine
             {
                 return;
             }
-            bool was = activeInHierarchy;
+            MonoBehaviour[] wereActive = GetComponentsInChildren<MonoBehaviour>();
             activeSelfValue = value;
-            if (was && !activeInHierarchy)
+            if (!activeInHierarchy)
             {
-                foreach (MonoBehaviour b in GetComponentsInChildren<MonoBehaviour>(true))
+                foreach (MonoBehaviour b in wereActive)
                 {
                     b.StopAllCoroutines();
                     if (b.enabled && b.awoken)
