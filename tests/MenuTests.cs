@@ -112,6 +112,11 @@ namespace CalmeZo.Tests
             Assert.DoesNotContain("Tag sprite 3D", Host.Show());
             Assert.Contains("Cell4", Host.Show());
             Assert.DoesNotContain("Cell5", Host.Show());
+            // An empty list has no page to go to.
+            Play.More("click SubBack", "click Game", "wait 0.1");
+            Assert.DoesNotContain("Cell0", Host.Show());
+            Assert.Contains("Prev button disabled", Host.Show());
+            Assert.Contains("Next button disabled", Host.Show());
         }
 
         [Fact]

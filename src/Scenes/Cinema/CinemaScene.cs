@@ -42,6 +42,7 @@ namespace CalmeZo.Scenes.Cinema {
 
 		protected override void Start () {
 			base.Start ();
+			AddSceneReadyChecker (this);
 			StartCoroutine (InitHousemaid());
 		}
 		

@@ -68,8 +68,7 @@ namespace CalmeZo.Scenes.Main {
 		/// <param name="pageIndex">Page index.</param>
 		private void FillCell (int pageIndex) {
 			PreviewButton.SetEable (pageIndex != 0);
-			// With 0 pages, -1 never equals the page index, so next stays enabled.
-			NextButton.SetEable (pageIndex != totalPage - 1);
+			NextButton.SetEable (pageIndex < totalPage - 1);
 			
 			// Example: page 2 with page size 3 and 7 items gives last min(9, 7) = 7, filling one
 			// cell and hiding two.

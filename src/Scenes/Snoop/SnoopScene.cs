@@ -55,6 +55,7 @@ namespace CalmeZo.Scenes.Snoop
         protected override void Start()
         {
             base.Start();
+            AddSceneReadyChecker(this);
 
             Layout();
             ResetView();
