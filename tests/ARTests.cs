@@ -84,6 +84,9 @@ namespace CalmeZo.Tests
             Play.More("wait 2");
             Assert.Equal("Defanlt", Clip("0"));
             Assert.False(eri.transform.Find("Cube").GetComponent<Renderer>().enabled);
+            // Tracked after being seen, the marker keeps its chumly and tracing stays open.
+            Host.Find<FrameMarker>("0").SetStatus(Vuforia.TrackableBehaviour.Status.EXTENDED_TRACKED);
+            Assert.Same(eri, Shown("0"));
 
             Play.More("lose 0");
             Assert.False(eri.GetComponent<Renderer>().enabled);
@@ -160,6 +163,21 @@ namespace CalmeZo.Tests
             Play.More("lose 0", "wait 0.1");
             Assert.Contains("RequireChumlyAssetbundle:0", Play.More("track 0"));
             Assert.True(Shown("1").GetComponent<Renderer>().enabled);
+        }
+
+        [Fact]
+        public void ReleasedBundleIsLoadedAgain()
+        {
+            FrameMarkerManager manager = AR(Markers);
+            ChumlyAssetbundlePreloader preloader = new ChumlyAssetbundlePreloader(manager, null);
+            ChumlyInfo info = new ChumlyInfoManager().FindChumlyInfo(1);
+            ChumlyAssetbundle loaded = null;
+            preloader.RequireChumlyAssetbundle(info, (bundle, error) => loaded = bundle);
+            Play.More("wait 0.5");
+            preloader.Release(1);
+            preloader.RequireChumlyAssetbundle(info, (bundle, error) => loaded = bundle);
+            Play.More("wait 0.5");
+            Assert.True(loaded.Fbx != null);
         }
 
         [Fact]

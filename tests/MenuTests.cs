@@ -96,6 +96,7 @@ namespace CalmeZo.Tests
             Assert.Contains("Cell5", page);
             Assert.Contains("Prev button disabled", page);
             Assert.Contains("Next button Normal", page);
+            Sprite first = Host.Find<Image>("Figure").sprite;
             Play.More("click Next", "wait 0.1");
             page = Host.Show();
             Assert.Contains("Cell0", page);
@@ -103,6 +104,7 @@ namespace CalmeZo.Tests
             Assert.Contains("Prev button Normal", page);
             Assert.Contains("Next button disabled", page);
             Play.More("click Local", "wait 0.1");
+            Assert.True(first == null);
             Assert.Contains("Online button Normal", Host.Show());
             Assert.Contains("Local button disabled", Host.Show());
             // Reopened after a local list, the menu can switch to local again.
@@ -172,6 +174,14 @@ namespace CalmeZo.Tests
             Play.More("wait 3");
             Assert.True(Play.Active("MainMenu"));
             Assert.False(Play.Active("SubMenu"));
+
+            // Straight from one button onto the next, the fill starts anew for the new one.
+            Play.More("look -50 0", "wait 2", "look -30 0", "wait 2");
+            Assert.Equal("Normal", Host.Find<Button>("Vedio").state);
+            Assert.Equal("Pressed", Host.Find<Button>("Cinema").state);
+            Assert.False(Play.Active("SubMenu"));
+            Play.More("wait 1.5");
+            Assert.True(Play.Active("SubMenu"));
         }
 
         private static MoviePMOScene LimitedScene()
@@ -196,6 +206,9 @@ namespace CalmeZo.Tests
             Host.Look(33, 0);
             Host.Wait(0.1f);
             Assert.Equal(30, scene.transform.localRotation.eulerAngles.y, 1);
+            Host.Look(60, 0);
+            Host.Wait(0.1f);
+            Assert.Equal(40, scene.transform.localRotation.eulerAngles.y, 1);
 
             scene = LimitedScene();
             Host.Look(0, -60);
@@ -220,7 +233,7 @@ namespace CalmeZo.Tests
             Host.Wait(0.1f);
             Host.Look(25 + 100, 0);
             Host.Wait(0.1f);
-            Assert.Equal(320, tracking.transform.localRotation.eulerAngles.y, 1);
+            Assert.Equal(40, tracking.transform.localRotation.eulerAngles.y, 1);
         }
     }
 }

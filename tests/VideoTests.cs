@@ -162,9 +162,10 @@ namespace CalmeZo.Tests
             Assert.True(new VedioFormart("/sd/a_SBS_b.mp4").Is3DVedio());
             Assert.False(new VedioFormart("/sd/a_SBS_b.mp4").IsPMOVedio());
             Assert.True(new VedioFormart("PMO_x").IsPMOVedio());
-            Assert.True(new VedioFormart("PMO_x").IsNormalVedio());
+            Assert.False(new VedioFormart("PMO_x").IsNormalVedio());
             Assert.False(new VedioFormart("sbs_pmo_x").Is3DVedio());
             Assert.False(new VedioFormart("sbs_pmo_x").IsPMOVedio());
+            Assert.True(new VedioFormart("sbs_pmo_x").IsNormalVedio());
         }
     }
 }

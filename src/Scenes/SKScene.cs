@@ -48,9 +48,8 @@ namespace CalmeZo.Scenes
         
         protected virtual void LateUpdate()
         {
-            // GetKey fires every frame the key is held, so OnPreScene can run several times per
-            // press.
-            if (Input.GetKey(KeyCode.Escape))
+            // GetKeyDown fires once per press, however long the key is held.
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 OnPreScene();
             }
@@ -154,10 +153,9 @@ namespace CalmeZo.Scenes
                 {
                     if (euler.x - (360f - RectLimite.x) < float.Epsilon)
                     {
-                        // Snaps to the nearer edge: within limit+5 of the upper bound goes to
-                        // limit, otherwise to 360-limit. With limit 40, 43 becomes 40 and 300
-                        // becomes 320.
-                        euler.x = (euler.x - (RectLimite.x + 5f) < float.Epsilon) ? RectLimite.x : 360f - RectLimite.x;
+                        // Snaps to the nearer edge: below 180 goes to limit, otherwise to
+                        // 360-limit. With limit 40, 43 and 100 become 40 and 300 becomes 320.
+                        euler.x = (euler.x < 180f) ? RectLimite.x : 360f - RectLimite.x;
                         shield = true;
                     }
                 }
@@ -166,7 +164,7 @@ namespace CalmeZo.Scenes
                 {
                     if (euler.y - (360f - RectLimite.y) < float.Epsilon)
                     {
-                        euler.y = (euler.y - (RectLimite.y + 5f) < float.Epsilon) ? RectLimite.y : 360f - RectLimite.y;
+                        euler.y = (euler.y < 180f) ? RectLimite.y : 360f - RectLimite.y;
                         shield = true;
                     }
                 }

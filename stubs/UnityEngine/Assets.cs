@@ -32,8 +32,10 @@ namespace UnityEngine
     {
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { name = texture.name };
+            return new Sprite { name = texture.name, texture = texture };
         }
+
+        public Texture2D texture { get; private set; }
     }
 
     public struct WebCamDevice
@@ -72,7 +74,7 @@ namespace UnityEngine
 
     public class WWW
     {
-        private readonly byte[] bytes;
+        private byte[] bytes;
         private readonly string url;
         private AssetBundle bundle;
 
@@ -108,6 +110,14 @@ namespace UnityEngine
         private int BigEndian(int at)
         {
             return bytes[at] << 24 | bytes[at + 1] << 16 | bytes[at + 2] << 8 | bytes[at + 3];
+        }
+
+        /// <summary>
+        /// Lets go of the file's bytes; a bundle already taken stays.
+        /// </summary>
+        public void Dispose()
+        {
+            bytes = null;
         }
 
         public AssetBundle assetBundle

@@ -76,9 +76,12 @@ namespace UnityEngine
     {
         public static Gyroscope gyro { get; internal set; }
 
-        public static bool GetKey(KeyCode key)
+        /// <summary>
+        /// A key the host holds this frame and did not hold the frame before.
+        /// </summary>
+        public static bool GetKeyDown(KeyCode key)
         {
-            return Engine.keys.Contains(key);
+            return Engine.keys.Contains(key) && !Engine.lastKeys.Contains(key);
         }
     }
 

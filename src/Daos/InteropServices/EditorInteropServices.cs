@@ -154,7 +154,7 @@ namespace CalmeZo.Daos.InteropServices
                 new ChumlyInfo(chumlyRoot+"LoveLiveCheerleaders/KOTORI.assetbundle",3,7,false,"KOTORI"),
                 new ChumlyInfo(chumlyRoot+"LoveLiveCheerleaders/MAKI.assetbundle",4,7,false,"MAKI"),
                 new ChumlyInfo(chumlyRoot+"LoveLiveCheerleaders/NICO.assetbundle",5,7,false,"NICO"),
-                new ChumlyInfo(chumlyRoot+"LoveLiveCheerleaders/RIN.assetbundle",7,7,true,"RIN"),
+                new ChumlyInfo(chumlyRoot+"LoveLiveCheerleaders/RIN.assetbundle",7,7,false,"RIN"),
                 new ChumlyInfo(chumlyRoot+"LoveLiveCheerleaders/UMI.assetbundle",8,7,false,"UMI"),
                 new ChumlyInfo(string.Empty,29,7,true,"GROUP")
             };

@@ -70,13 +70,13 @@ namespace CalmeZo.Main.HeadTrack
 					// Angles between RectZone and 360-RectZone are outside the allowed band. With
 					// RectZone.x 40, that is 40 to 320 degrees.
 					if(angles.x-RectZone.x>float.Epsilon &&angles.x- (360-RectZone.x)<float.Epsilon) {
-						// Snaps to the nearer edge. With RectZone.x 40, 43 becomes 40 and 300
+						// Snaps to the nearer edge. With RectZone.x 40, 43 and 100 become 40 and 300
 						// becomes 320.
-						angles.x=angles.x- (RectZone.x+5)<float.Epsilon? RectZone.x:360-RectZone.x;
+						angles.x=angles.x<180? RectZone.x:360-RectZone.x;
 						needOffset=true;
 					}
 					if(angles.y-RectZone.y>float.Epsilon &&angles.y- (360-RectZone.y)<float.Epsilon) {
-						angles.y=angles.y- (RectZone.y+5)<float.Epsilon? RectZone.y:360-RectZone.y;
+						angles.y=angles.y<180? RectZone.y:360-RectZone.y;
 						needOffset=true;
 					}
 					if(needOffset) {

@@ -67,6 +67,8 @@ namespace CalmeZo.Scenes.Cinema {
 
 						GameObject fbx = (GameObject)Instantiate (fbxPrefabs);
 						yield return fbx;
+					// The copy stands alone, so the bundle is unloaded and a later visit can load it again.
+					bundle.assetBundle.Unload (false);
 
 					// Assumes the container already holds the default character as child 0.
 					Destroy(HousemaidContainer.GetChild(0).gameObject);
@@ -79,6 +81,7 @@ namespace CalmeZo.Scenes.Cinema {
 					fbx.animation.wrapMode = WrapMode.Once;
 					fbx.animation.Play("Sit");
 				}
+				bundle.Dispose ();
 			}
 			
 			// Ready is set on every path, including failures, so the scene does not wait forever.

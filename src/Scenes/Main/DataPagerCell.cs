@@ -16,6 +16,11 @@ namespace CalmeZo.Scenes.Main {
 		public object TagObject { get; set; }
 		
 		/// <summary>
+		/// The sprite of the last load, destroyed with its texture when the next load replaces it.
+		/// </summary>
+		private Sprite loadedSprite;
+		
+		/// <summary>
 		/// Sets the Tag Sprite
 		/// </summary>
 		/// <param name="tagSprite">Tag sprite.</param>
@@ -46,8 +51,8 @@ namespace CalmeZo.Scenes.Main {
 		/// <param name="tagSprite">Tag sprite.</param>
 		public void Show (string imagePath, Sprite tagSprite) {
 			gameObject.SetActive (true);
-			// Each Show starts its own load; on fast paging an older load can finish last and set
-			// its image.
+			// A load still running for the item shown before is stopped, so only this item's image is set.
+			StopAllCoroutines ();
 			StartCoroutine (InitBackgroundSprite(imagePath));
 			// A null tag keeps the tag sprite from the item shown before.
 			if (tagSprite != null) {
@@ -65,12 +70,17 @@ namespace CalmeZo.Scenes.Main {
 			yield return www;
 			if (www.isDone && string.IsNullOrEmpty(www.error)){
 				Texture2D texture = www.texture;
+				if (loadedSprite != null) {
+					Destroy(loadedSprite.texture);
+					Destroy(loadedSprite);
+				}
 				// The sprite covers the whole texture with a centred pivot.
-				BackgroundImage.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+				BackgroundImage.sprite = loadedSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 			}
 			if (!string.IsNullOrEmpty(www.error)) {
 				Debug.Log("submenu imgage error:" + www.error);
 			}
+			www.Dispose();
 		}
 
 		/// <summary>

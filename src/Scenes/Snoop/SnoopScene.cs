@@ -85,12 +85,12 @@ namespace CalmeZo.Scenes.Snoop
         IEnumerator InitWebCamera()
         {
             yield return Application.RequestUserAuthorization(UserAuthorization.WebCam);
-            if (Application.HasUserAuthorization(UserAuthorization.WebCam))
+            if (Application.HasUserAuthorization(UserAuthorization.WebCam) && WebCamTexture.devices.Length > 0)
             {
                 var devices = WebCamTexture.devices;
                 // Requests a quarter of the long screen side, e.g. 1920 gives 480×360 at 0.75.
                 var width = (Screen.width > Screen.height ? Screen.width : Screen.height) / 4;
-                // Uses the first device; an empty device list throws here.
+                // Uses the first device.
                 texture = new WebCamTexture(devices[0].name, width, (int)(width * VedioAspectRatio), RequestedFPS);
 
                 var image = WebCameraTexture.GetComponent<RawImage>();
@@ -100,7 +100,8 @@ namespace CalmeZo.Scenes.Snoop
                 SceneLoader.Hide();
                 
             }
-            // Set even when permission is denied so the scene still leaves the loading screen.
+            // Set even when permission is denied or there is no camera, so the scene still leaves
+            // the loading screen.
             IsReady = true;
         }
 

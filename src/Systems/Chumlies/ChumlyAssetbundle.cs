@@ -117,10 +117,12 @@ namespace CalmeZo.Systems.Chumlies
 				taskWatch.Stop();
 				if (OnCompleted != null)
 					OnCompleted (this,www.error);
+				www.Dispose ();
 			} else
 			{
 				// Fbx stays null on failure, and Chumly.Show returns early when it is null.
 				assetBundle = www.assetBundle;
+				www.Dispose ();
 				//load prefs
 				GameObject prefs = (GameObject)assetBundle.Load ("FBX");
 				yield return prefs;

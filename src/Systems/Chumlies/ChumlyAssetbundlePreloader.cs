@@ -32,9 +32,8 @@ namespace CalmeZo.Systems.Chumlies
 		public void Preload()
         {
 			if (infos == null || infos.Length == 0) {
-				// Called without a null check, so a handler must be set before preloading an empty
-				// list.
-				OnPreloadCompeleted ();
+				if (OnPreloadCompeleted != null)
+					OnPreloadCompeleted ();
 				return;
 			}
 			foreach (ChumlyInfo info in infos) {
@@ -90,9 +89,9 @@ namespace CalmeZo.Systems.Chumlies
             if (!assetPool.ContainsKey(markid))
                 return;
 			
-            // The entry stays in the pool after unloading, so a later request returns the unloaded
-            // bundle.
+            // The entry leaves the pool with its unloading, so a later request loads it again.
             assetPool[markid].Unload();
+            assetPool.Remove(markid);
         }
         
         public void Release(int[] markids)

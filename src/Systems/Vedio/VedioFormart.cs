@@ -21,11 +21,11 @@ namespace CalmeZo.Systems.Vedio
 
 		public bool IsNormalVedio ()
 		{
-			// True when either marker is present, so this overlaps with the two checks below.
+			// True when neither marker is present.
 			if (VedioPath.IndexOf (FLAG_SBS) > -1 || VedioPath.IndexOf (FLAG_PMO) > -1) {
-				return true;
-			} else {
 				return false;
+			} else {
+				return true;
 			}
 		}
 		

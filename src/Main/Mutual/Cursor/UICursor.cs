@@ -60,6 +60,12 @@ namespace CalmeZo.Main.Mutual.Cursor
 					target.OnCursorStatusChanged (this, CursorStatus.OnTrace);
 					lastTarget = target;
 					ShowCursor ();
+				} else if (lastTarget != target) {
+					//Moving straight onto another button loses the last one and fills anew for this one.
+					lastTarget.OnCursorStatusChanged (this, CursorStatus.OnLose);
+					target.OnCursorStatusChanged (this, CursorStatus.OnTrace);
+					lastTarget = target;
+					SetCyclyPercent (0f);
 				}
 			} else {
 				//If the lastest object is lost and there is none.

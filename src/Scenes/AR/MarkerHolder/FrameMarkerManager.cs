@@ -152,8 +152,9 @@ namespace CalmeZo.Scenes.AR.MarkerHolder {
 			Debug.Log ("OnDestroy");
 			ARScene.Instance.OnGUIButtonClickEvent -= onGUIButtonClickHandler;
 			ARScene.Instance.SetEnable (false);
-			// Assumes Init reached the preloader creation; destroying earlier leaves it null here.
-			chumlyAssetbundlePreloader.Dispose ();
+			// Destroyed before Init reached the preloader creation, there is nothing to dispose.
+			if (chumlyAssetbundlePreloader != null)
+				chumlyAssetbundlePreloader.Dispose ();
 		}
 		
 		/// <summary>
@@ -246,7 +247,8 @@ namespace CalmeZo.Scenes.AR.MarkerHolder {
 
 		public void OnTrace (Transform container, int markID) {
 			Debug.Log ("OnTrace:" + markID + " " + StopTraceFlag);
-			if (StopTraceFlag) {
+			// A marker that already shows its chumly (detected, then tracked) keeps it.
+			if (StopTraceFlag || shownChumlyPool.ContainsKey (markID)) {
 				return;
 			}
 			
