@@ -21,13 +21,11 @@ namespace CalmeZo.Models
 			// Returns the non-group children in their original order. If children is null, this
 			// throws.
 			List<ChumlyInfo> list = new List<ChumlyInfo> ();
-			ChumlyInfo[] array = children;
-			ChumlyInfo[] array2 = array;
 			
-			foreach (ChumlyInfo ts in array2) {
-				if (ts.isGroup)
+			foreach (ChumlyInfo info in children) {
+				if (info.isGroup)
 					continue;
-				list.Add (ts);
+				list.Add (info);
 			}
 			return list.ToArray ();
 		}

@@ -147,7 +147,7 @@ namespace CalmeZo.Scenes
             {
                 // Euler angles are 0..360, so a limit of 40 allows 0..40 and 320..360; anything
                 // between is out of range.
-                Vector3 euler = new Vector3(rotation.eulerAngles.x, rotation.eulerAngles.y, rotation.eulerAngles.z);
+                Vector3 euler = rotation.eulerAngles;
                 bool shield = false;
                 if (euler.x - RectLimite.x > float.Epsilon)
                 {

@@ -113,7 +113,6 @@ namespace CalmeZo.Daos.InteropServices
                 return new ChumlyGroupInfo[0];
             }
             string[] actives = source.Split('|');
-            source = null;
             int idx = 0;
 
             var dic = new Dictionary<int, List<ChumlyTemp>>();
@@ -126,7 +125,6 @@ namespace CalmeZo.Daos.InteropServices
                 info.markerId = int.Parse(atts[2]);
                 info.isGroup = atts[3] == "1";
                 info.groupId = int.Parse(atts[4]);
-                idx++;
                 // Records that share a groupId are collected into one group. Result order follows
                 // dictionary enumeration.
                 if (!dic.ContainsKey(info.groupId))
@@ -135,8 +133,6 @@ namespace CalmeZo.Daos.InteropServices
                 }
                 dic[info.groupId].Add(new ChumlyTemp(atts[5], info));
             }
-            actives = null;
-            idx = 0;
             ChumlyGroupInfo[] result = new ChumlyGroupInfo[dic.Count];
 
             foreach (var item in dic)

@@ -122,7 +122,6 @@ namespace CalmeZo.Daos.InteropServices
         /// </summary>
         public ChumlyGroupInfo[] getChumlyGroups()
         {
-            string root = "file://" + Application.streamingAssetsPath + "/ERI.assetbundle";
             string chumlyRoot = "file://" + Application.dataPath + "/Editor/Chumly/";
 
 

@@ -65,7 +65,7 @@ namespace CalmeZo.Main.HeadTrack
 			//auto subtract when reaches certain angle
 			if(RectAble)
 				{
-					Vector3 angles= new Vector3(result.eulerAngles.x,result.eulerAngles.y,result.eulerAngles.z);
+					Vector3 angles= result.eulerAngles;
 					bool needOffset=false;
 					// Angles between RectZone and 360-RectZone are outside the allowed band. With
 					// RectZone.x 40, that is 40 to 320 degrees.

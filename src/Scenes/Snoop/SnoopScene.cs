@@ -19,7 +19,7 @@ namespace CalmeZo.Scenes.Snoop
 
         void Start()
         {
-            var ratio = (float)Screen.width / (float)Screen.height;
+            var ratio = (float)Screen.width / Screen.height;
             // Ratio is taken as long side over short side, then halved for one eye of a
             // side-by-side view.
             ratio = ratio < 1 ? 1 / ratio : ratio;
@@ -66,7 +66,7 @@ namespace CalmeZo.Scenes.Snoop
         private void Layout()
         {
             // Short side over long side, whatever the orientation.
-            var whRatio = (float)Screen.height / (float)Screen.width;
+            var whRatio = (float)Screen.height / Screen.width;
             whRatio = whRatio < 1 ? whRatio : 1 / whRatio;
 
             var halfHeightRect = whRatio * 2;
