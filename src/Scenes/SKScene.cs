@@ -148,7 +148,7 @@ namespace CalmeZo.Scenes
                 // Euler angles are 0..360, so a limit of 40 allows 0..40 and 320..360; anything
                 // between is out of range.
                 Vector3 euler = rotation.eulerAngles;
-                bool shield = false;
+                bool needOffset = false;
                 if (euler.x - RectLimite.x > float.Epsilon)
                 {
                     if (euler.x - (360f - RectLimite.x) < float.Epsilon)
@@ -156,7 +156,7 @@ namespace CalmeZo.Scenes
                         // Snaps to the nearer edge: below 180 goes to limit, otherwise to
                         // 360-limit. With limit 40, 43 and 100 become 40 and 300 becomes 320.
                         euler.x = (euler.x < 180f) ? RectLimite.x : 360f - RectLimite.x;
-                        shield = true;
+                        needOffset = true;
                     }
                 }
 
@@ -165,11 +165,11 @@ namespace CalmeZo.Scenes
                     if (euler.y - (360f - RectLimite.y) < float.Epsilon)
                     {
                         euler.y = (euler.y < 180f) ? RectLimite.y : 360f - RectLimite.y;
-                        shield = true;
+                        needOffset = true;
                     }
                 }
 
-                if (shield)
+                if (needOffset)
                 {
                     // Moves the reference by the clipped amount so the view stays pinned at the
                     // edge and turning back responds at once.

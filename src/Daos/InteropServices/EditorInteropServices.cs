@@ -145,7 +145,7 @@ namespace CalmeZo.Daos.InteropServices
             ChumlyGroupInfo gp1 = new ChumlyGroupInfo();
             gp1.groupId = 7;
             gp1.sceneAssetBundle = "file://" + Application.dataPath + "/Editor/Dreamland/ROOM.assetbundle";
-            ChumlyInfo[] gci = new ChumlyInfo[]
+            ChumlyInfo[] gci1 = new ChumlyInfo[]
             {
                 new ChumlyInfo(chumlyRoot+"LoveLiveCheerleaders/ERI.assetbundle",0,7,false,"ERI"),
                 new ChumlyInfo(chumlyRoot+"LoveLiveCheerleaders/HANAYO.assetbundle",1,7,false,"HANAYO"),
@@ -157,16 +157,16 @@ namespace CalmeZo.Daos.InteropServices
                 new ChumlyInfo(chumlyRoot+"LoveLiveCheerleaders/UMI.assetbundle",8,7,false,"UMI"),
                 new ChumlyInfo(string.Empty,29,7,true,"GROUP")
             };
-            gp1.children = gci;
+            gp1.children = gci1;
 
             ChumlyGroupInfo gp2 = new ChumlyGroupInfo();
             gp2.groupId = 9;
             gp2.sceneAssetBundle = "file://" + Application.dataPath + "/Editor/Dreamland/SCHOOL.assetbundle";
-            ChumlyInfo[] gci1 = new ChumlyInfo[] 
+            ChumlyInfo[] gci2 = new ChumlyInfo[] 
             {
                 new ChumlyInfo(chumlyRoot+"ChongNiang/CN.assetbundle",18,9,false,"CN")
             };
-            gp2.children = gci1;
+            gp2.children = gci2;
             return new ChumlyGroupInfo[] 
             {
                 gp1,

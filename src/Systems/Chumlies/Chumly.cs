@@ -34,7 +34,7 @@ namespace CalmeZo.Systems.Chumlies
         /// <summary>
         /// Index of the last pose played; -1 lets the first pick be any pose.
         /// </summary>
-        private int lastActionIndex = -1;
+        private int lastPoseIndex = -1;
         //玩耍时动作随机,不重复
 
         public Chumly(IContext context, ChumlyAssetbundle chumlyAssetbundle, IChumlyAudioPlayer chumlyAudioPlayer)
@@ -121,12 +121,12 @@ namespace CalmeZo.Systems.Chumlies
             // Next's upper bound is exclusive, so with four poses this picks 0 to 3.
             int index = r.Next(0,maxIndex + 1);
 
-            while (index == this.lastActionIndex){
+            while (index == this.lastPoseIndex){
                 index = r.Next(maxIndex + 1);
             }
             //设定新的数值
-            this.lastActionIndex = index;
-            ChumlyAnimotionConfig config = chumlyAssetbundle.PoseAnimotions[this.lastActionIndex];
+            this.lastPoseIndex = index;
+            ChumlyAnimotionConfig config = chumlyAssetbundle.PoseAnimotions[this.lastPoseIndex];
             PlayAnimotion(config);
 
         }

@@ -18,7 +18,7 @@ namespace CalmeZo.Systems.Chumlies
         
         private ChumlyInfo[] infos;
 
-		private int FlagCount = 0;
+		private int ReportedCount = 0;
 
 		public OnPreloaderHandler OnPreloadCompeleted;
         
@@ -49,10 +49,10 @@ namespace CalmeZo.Systems.Chumlies
 			if (string.IsNullOrEmpty (error) && !assetPool.ContainsKey (chumlyAssetbundle.chumlyInfo.markerId)) {
 				assetPool.Add (chumlyAssetbundle.chumlyInfo.markerId, chumlyAssetbundle);
 			}
-            this.FlagCount ++;
+            this.ReportedCount ++;
 			// Fires when every info has reported back, whether it succeeded or failed; a duplicate
 			// marker id still counts once per info.
-			if (FlagCount == infos.Length && OnPreloadCompeleted!=null)
+			if (ReportedCount == infos.Length && OnPreloadCompeleted!=null)
             {
                 OnPreloadCompeleted.Invoke();
             }
