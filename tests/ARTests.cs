@@ -11,7 +11,7 @@ using Xunit;
 namespace CalmeZo.Tests
 {
     /// <summary>
-    /// Jobs 1 (AR command), 12 to 14 and 16: markers, chumlies, the card and dreamland.
+    /// The AR command, markers, chumlies, the card and dreamland.
     /// </summary>
     public class ARTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace CalmeZo.Tests
 {
     /// <summary>
-    /// The host-data rules every job rests on, through the proxy and the Android host.
+    /// The rules of the host's data, through the proxy and the Android host.
     /// </summary>
     public class InteropServicesTests
     {

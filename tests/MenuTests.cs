@@ -11,8 +11,8 @@ using Xunit;
 namespace CalmeZo.Tests
 {
     /// <summary>
-    /// Jobs 1 to 7: cold start, loading screen, main menu, source lists, recenter, gaze and head
-    /// tracking, through the example's welcome and main scenes.
+    /// Cold start, loading screen, main menu, source lists, recenter, gaze and head tracking,
+    /// through the example's welcome and main scenes.
     /// </summary>
     public class MenuTests
     {

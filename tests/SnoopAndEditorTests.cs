@@ -7,7 +7,7 @@ using Xunit;
 namespace CalmeZo.Tests
 {
     /// <summary>
-    /// Jobs 15 (the camera view) and 17 (runs as in the editor).
+    /// The camera view, and runs as in the editor.
     /// </summary>
     public class SnoopAndEditorTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace CalmeZo.Tests
 {
     /// <summary>
-    /// Jobs 1 (VIDEO command) and 8 to 11: the video players and the cinema.
+    /// The VIDEO command, the video players and the cinema.
     /// </summary>
     public class VideoTests
     {
